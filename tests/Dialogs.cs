@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -19,6 +20,7 @@ namespace Autodesk.AutoCAD.ScaleList.Tests
     {
         static readonly Queue<Action<Form>> steps = new Queue<Action<Form>>();
         static Exception failure;
+        static readonly Dictionary<Form, int> loops = new Dictionary<Form, int>();
 
         static Dialogs()
         {
@@ -39,7 +41,7 @@ namespace Autodesk.AutoCAD.ScaleList.Tests
         {
             StringWriter w = new StringWriter();
             CadHost.Program.List(w);
-            return w.ToString();
+            return w.ToString().Replace("\r", "");
         }
 
         /// <summary>Runs the command with the lines as the user's input and the steps as the answers to its dialogs.</summary>
@@ -47,6 +49,7 @@ namespace Autodesk.AutoCAD.ScaleList.Tests
         {
             failure = null;
             steps.Clear();
+            loops.Clear();
             foreach (Action<Form> step in script)
                 steps.Enqueue(step);
             TextReader stdin = Console.In;
@@ -71,6 +74,13 @@ namespace Autodesk.AutoCAD.ScaleList.Tests
                 if (f.Visible)
                     top = f;
             if (top == null)
+                return;
+            // A dialog's steps run in its own modal loop, the one that first idles with it on top,
+            // and not in the loop of a dialog that is closing above it.
+            int depth = new StackTrace().FrameCount;
+            if (!loops.ContainsKey(top))
+                loops[top] = depth;
+            if (loops[top] != depth)
                 return;
             if (failure != null || steps.Count == 0)
             {
@@ -97,6 +107,23 @@ namespace Autodesk.AutoCAD.ScaleList.Tests
         public static void Press(this Form form, string button)
         {
             form.Find<Button>(button).PerformClick();
+        }
+
+        /// <summary>Selects the items of that text in the list box, and only those.</summary>
+        public static void Select(this Form form, string listBox, params string[] items)
+        {
+            ListBox box = form.Find<ListBox>(listBox);
+            box.ClearSelected();
+            foreach (string item in items)
+                box.SetSelected(box.Items.IndexOf(item), true);
+        }
+
+        public static string[] Items(this Form form, string listBox)
+        {
+            ListBox box = form.Find<ListBox>(listBox);
+            string[] items = new string[box.Items.Count];
+            box.Items.CopyTo(items, 0);
+            return items;
         }
 
         /// <summary>The text of a message box.</summary>
