@@ -9,7 +9,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 {
     public enum OpenMode { ForRead, ForWrite }
     public enum AnnotativeStates { NotApplicable, True, False }
-    public enum DistanceUnitFormat { Current = -1, Scientific = 1, Decimal, Engineering, Architectural, Fractional }
+    public enum DistanceUnitFormat { Scientific = 1, Decimal, Engineering, Architectural, Fractional }
 
     /// <summary>
     /// A drawing read from a text file, one item a line, fields split by '|' (see the README).
@@ -19,7 +19,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal readonly List<DBObject> objects = new List<DBObject>();
         internal readonly Dictionary<string, ObjectId> handles = new Dictionary<string, ObjectId>(StringComparer.OrdinalIgnoreCase);
         internal readonly Dictionary<string, object> variables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-        internal readonly Dictionary<string, BlockTableRecord> blocks = new Dictionary<string, BlockTableRecord>();
+        readonly Dictionary<string, BlockTableRecord> blocks = new Dictionary<string, BlockTableRecord>();
         readonly ObjectContextCollection scales = new ObjectContextCollection();
         internal AnnotationScale currentScale;
 
@@ -152,11 +152,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public static ObjectId Null { get { return new ObjectId(0); } }
         public bool IsNull { get { return index == 0; } }
         public bool IsValid { get { return index != 0; } }
-
-        public static bool operator ==(ObjectId a, ObjectId b) { return a.index == b.index; }
-        public static bool operator !=(ObjectId a, ObjectId b) { return a.index != b.index; }
-        public override bool Equals(object obj) { return obj is ObjectId && ((ObjectId)obj).index == index; }
-        public override int GetHashCode() { return index; }
     }
 
     public class ObjectIdCollection : IEnumerable
