@@ -20,7 +20,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal readonly Dictionary<string, ObjectId> handles = new Dictionary<string, ObjectId>(StringComparer.OrdinalIgnoreCase);
         internal readonly Dictionary<string, object> variables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         readonly Dictionary<string, BlockTableRecord> blocks = new Dictionary<string, BlockTableRecord>();
-        readonly ObjectContextCollection scales = new ObjectContextCollection();
+        internal readonly ObjectContextCollection scales = new ObjectContextCollection();
         internal AnnotationScale currentScale;
 
         public ObjectId Clayer { get; private set; }

@@ -82,7 +82,7 @@ namespace Autodesk.AutoCAD.Internal
             List<double> drawingUnits, int[] currentScale)
         {
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
-            List<ObjectContext> scales = db.ObjectContextManager.GetContextCollection("ACDB_ANNOTATIONSCALES").contexts;
+            List<ObjectContext> scales = db.scales.contexts;
             Fill(scales.ConvertAll(c => (AnnotationScale)c), names, paperUnits, drawingUnits, numObjectIds);
             currentScale[0] = scales.IndexOf(db.currentScale);
         }
@@ -90,8 +90,7 @@ namespace Autodesk.AutoCAD.Internal
         /// <summary>True when the current drawing's scale of that name comes from an external reference.</summary>
         public static bool isXrefScale(string name)
         {
-            AnnotationScale scale = Application.DocumentManager.MdiActiveDocument.Database.ObjectContextManager
-                .GetContextCollection("ACDB_ANNOTATIONSCALES").GetContext(name) as AnnotationScale;
+            AnnotationScale scale = Application.DocumentManager.MdiActiveDocument.Database.scales.GetContext(name) as AnnotationScale;
             return scale != null && scale.xref;
         }
 
@@ -99,7 +98,7 @@ namespace Autodesk.AutoCAD.Internal
         public static bool isScaleReferenced(string name)
         {
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
-            ObjectContext scale = db.ObjectContextManager.GetContextCollection("ACDB_ANNOTATIONSCALES").GetContext(name);
+            ObjectContext scale = db.scales.GetContext(name);
             return scale != null && (scale == db.currentScale || db.objects.Exists(o => o.contexts.Contains(scale)));
         }
     }
