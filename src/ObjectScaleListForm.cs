@@ -738,8 +738,8 @@ namespace Autodesk.AutoCAD.ScaleList
                 {
                     AcDbVp.ObjectContext objectContext = ocmc.GetContext(scaleName);
 
-                    // Names found in the drawing go into both tables and addScales. The list box
-                    // receives them in either view.
+                    // Names found in the drawing go into both tables and addScales, and leave
+                    // deleteScales. The list box receives them in either view.
                     if (objectContext != null)
                     {
                         // get scale data
@@ -751,6 +751,7 @@ namespace Autodesk.AutoCAD.ScaleList
                             commonScales.Add(scaleName, scaleData);
                         if (!addScales.Contains(scaleName))
                             addScales.Add(scaleName);
+                        deleteScales.Remove(scaleName);
                     }
                 }
 

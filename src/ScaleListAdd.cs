@@ -297,6 +297,7 @@ namespace Autodesk.AutoCAD.ScaleList
             DBText text = new DBText();
             text.TextString = this.outString;
             outString = text.TextString;
+            text.Dispose();
 
             // Check for NULL string
             if (this.outString.Length < 1)
@@ -410,6 +411,7 @@ namespace Autodesk.AutoCAD.ScaleList
                 }
             }
             // if all checks pass, close the dialog
+            DialogResult = DialogResult.OK;
             Close();
         }
 
@@ -417,12 +419,24 @@ namespace Autodesk.AutoCAD.ScaleList
         private void cancelClick(object sender, EventArgs e)
         {
             // A failed OK attempt can leave outNum and outDenom set, so Cancel clears all three.
-            // Neither path sets DialogResult, so ShowDialog returns Cancel either way. The output
-            // fields are what tell the two paths apart.
+            // The output fields are what tell the two paths apart.
             outString = "";
             outNum = 0.0;
             outDenom = 0.0;
             Close();
+        }
+
+        // Only a passing OK sets DialogResult.OK. Any other close, such as the title-bar box after
+        // a failed OK, leaves the Cancel results.
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (DialogResult != DialogResult.OK)
+            {
+                outString = "";
+                outNum = 0.0;
+                outDenom = 0.0;
+            }
+            base.OnFormClosing(e);
         }
 
         // Handle help & cancel buttons

@@ -467,6 +467,7 @@ namespace Autodesk.AutoCAD.ScaleList
 			DBText dummy = new DBText();
 			dummy.TextString = outString;
 			outString = dummy.TextString;
+			dummy.Dispose();
 			if(outString.Length < 1)
 			{
 				MessageBox.Show(
@@ -524,6 +525,7 @@ namespace Autodesk.AutoCAD.ScaleList
 				ScaleNameTextBox.Focus();
 				return;
 			}
+			DialogResult = DialogResult.OK;
 			Close();
 		}
 
@@ -533,6 +535,19 @@ namespace Autodesk.AutoCAD.ScaleList
 			outNum = 0;
 			outDenom = 0;
 			Close();
+		}
+
+		// Only a passing OK sets DialogResult.OK. Any other close, such as the title-bar box after
+		// a failed OK, leaves the Cancel results.
+		protected override void OnFormClosing(FormClosingEventArgs e)
+		{
+			if (DialogResult != DialogResult.OK)
+			{
+				outString = "";
+				outNum = 0;
+				outDenom = 0;
+			}
+			base.OnFormClosing(e);
 		}
 
 		/// <summary>

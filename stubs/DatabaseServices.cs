@@ -228,9 +228,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal string owner;
     }
 
-    public class DBText : Entity
+    public class DBText : Entity, IDisposable
     {
         public string TextString { get; set; }
+
+        // Not in a drawing, it holds nothing to release here.
+        public void Dispose()
+        {
+        }
     }
 
     public class AttributeDefinition : DBText

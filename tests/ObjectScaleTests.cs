@@ -50,6 +50,31 @@ namespace Autodesk.AutoCAD.ScaleList.Tests
         }
 
         [Fact]
+        public void ScaleDeletedAndAddedBackStays()
+        {
+            Dialogs.Open();
+            Dialogs.Run(Commands.ObjectScaleCmd, "T2\n",
+                f =>
+                {
+                    f.Select("ObjectScalesListBox", "1:50");
+                    f.Press("DeleteScaleButton");
+                    f.Press("AddScaleButton");
+                },
+                add =>
+                {
+                    add.Select("AddObjectScalesListBox", "1:50");
+                    add.Press("OK");
+                },
+                f =>
+                {
+                    Assert.Equal(new[] { "1:100", "1:50" }, f.Items("ObjectScalesListBox"));
+                    f.Press("OK");
+                });
+
+            Assert.Contains("text|T2||1|Door tag|1:50|1:100\n", Dialogs.List());
+        }
+
+        [Fact]
         public void SubSelectedAttributeKeepsItsLastScale()
         {
             Dialogs.Open();

@@ -118,6 +118,9 @@ namespace Autodesk.AutoCAD.ScaleList.Tests
                 Dialogs.Answer("Enter numbers greater than zero", DialogResult.OK),
                 add => Add(add, "1:2", "1", "3"),
                 Dialogs.Answer("The scale \"1:2\" is in use", DialogResult.OK),
+                // Closed after a failed OK, the dialog leaves the list as it was.
+                add => add.Close(),
+                f => f.Press("AddButton"),
                 // A referenced scale with its own units may be overwritten, after the question.
                 add => Add(add, "1:2", "1", "2"),
                 Dialogs.Answer("A scale named \"1:2\" already exists. Do you want to replace it?", DialogResult.No),
@@ -130,7 +133,7 @@ namespace Autodesk.AutoCAD.ScaleList.Tests
                     f.Press("OK");
                 });
 
-            Assert.Contains("scale|1:5|1|4\n", Dialogs.List());
+            Assert.Contains("scale|1:2|1|2|current\nscale|1:5|1|4\n", Dialogs.List());
         }
 
         [Fact]
@@ -149,6 +152,12 @@ namespace Autodesk.AutoCAD.ScaleList.Tests
                 Dialogs.Answer("Enter a scale name.", DialogResult.OK),
                 edit => Edit(edit, "1:5", "1", "2"),
                 Dialogs.Answer("A scale named \"1:5\" already exists. Enter another name.", DialogResult.OK),
+                edit => edit.Close(),
+                f =>
+                {
+                    Assert.Equal(new[] { "1:1", "1:2", "1:5", "1:50", "1:100" }, f.Items("ScaleListBox"));
+                    f.Press("EditButton");
+                },
                 // Its own name, in another case, is no other entry's.
                 edit => Edit(edit, "Half", "1", "2"),
                 f => { f.Select("ScaleListBox", "1:5"); f.Press("EditButton"); },
