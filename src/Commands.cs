@@ -52,8 +52,7 @@ namespace Autodesk.AutoCAD.ScaleList
             if ( annoAllVisible == 0)
             {
                 setAnnoAllVisible = true;
-                short tempVar = 1;
-                Application.SetSystemVariable("ANNOALLVISIBLE", tempVar);
+                Application.SetSystemVariable("ANNOALLVISIBLE", (short)1);
             }
 
             SelectionSet sSetToUse;
