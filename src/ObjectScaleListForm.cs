@@ -229,8 +229,7 @@ namespace Autodesk.AutoCAD.ScaleList
                         // no scales.
                         if (annot == AcDbVp.AnnotativeStates.True)
                         {
-                            List<ObjectContext> contexts = new List<ObjectContext>();
-                            contexts = ObjectContexts.GetContexts(obj, "ACDB_ANNOTATIONSCALES");
+                            List<ObjectContext> contexts = ObjectContexts.GetContexts(obj, "ACDB_ANNOTATIONSCALES");
 
                             int sizeInUse = contexts.Count;
                             for (int j = 0; j < sizeInUse; j++)
@@ -273,8 +272,7 @@ namespace Autodesk.AutoCAD.ScaleList
                                     AcDbVp.Entity ent = (AcDbVp.Entity)tm.GetObject(attId, AcDbVp.OpenMode.ForRead);
                                     if (ent != null && ent.Annotative == AcDbVp.AnnotativeStates.True)
                                     {
-                                        List<ObjectContext> contexts = new List<ObjectContext>();
-                                        contexts = ObjectContexts.GetContexts(ent, "ACDB_ANNOTATIONSCALES");
+                                        List<ObjectContext> contexts = ObjectContexts.GetContexts(ent, "ACDB_ANNOTATIONSCALES");
 
                                         int sizeInUse = contexts.Count;
                                         for (int j = 0; j < sizeInUse; j++)
@@ -557,8 +555,7 @@ namespace Autodesk.AutoCAD.ScaleList
                                 // if object is annotative, and this scale is associated with the object, then remove
                                 if (annot == AcDbVp.AnnotativeStates.True)
                                 {
-                                    List<ObjectContext> contexts = new List<ObjectContext>();
-                                    contexts = ObjectContexts.GetContexts(obj, "ACDB_ANNOTATIONSCALES");
+                                    List<ObjectContext> contexts = ObjectContexts.GetContexts(obj, "ACDB_ANNOTATIONSCALES");
                                     // An object is never left without a scale, because removal
                                     // needs at least two contexts. Example: an object with only
                                     // 1:2 keeps it when 1:2 is deleted, while one with 1:1 and 1:2
@@ -587,8 +584,7 @@ namespace Autodesk.AutoCAD.ScaleList
                                             AcDbVp.Entity ent = (AcDbVp.Entity)tm.GetObject(attId, AcDbVp.OpenMode.ForWrite);
                                             if (ent != null && ent.Annotative == AcDbVp.AnnotativeStates.True)
                                             {
-                                                List<ObjectContext> contexts = new List<ObjectContext>();
-                                                contexts = ObjectContexts.GetContexts(ent, "ACDB_ANNOTATIONSCALES");
+                                                List<ObjectContext> contexts = ObjectContexts.GetContexts(ent, "ACDB_ANNOTATIONSCALES");
                                                 if (contexts.Count > 1)
                                                 {
                                                     if (ObjectContexts.HasContext(ent, objectContext))
@@ -614,8 +610,7 @@ namespace Autodesk.AutoCAD.ScaleList
                                                     AcDbVp.DBObject dbobj = attdef as AcDbVp.DBObject;
                                                     if (dbobj.Annotative == AcDbVp.AnnotativeStates.True)
                                                     {
-                                                        List<ObjectContext> contexts = new List<ObjectContext>();
-                                                        contexts = ObjectContexts.GetContexts(dbobj, "ACDB_ANNOTATIONSCALES");
+                                                        List<ObjectContext> contexts = ObjectContexts.GetContexts(dbobj, "ACDB_ANNOTATIONSCALES");
                                                         if (contexts.Count > 1)
                                                         {
                                                             if (ObjectContexts.HasContext(dbobj, objectContext))
