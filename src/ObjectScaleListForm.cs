@@ -460,10 +460,9 @@ namespace Autodesk.AutoCAD.ScaleList
                                                 AcDbVp.AttributeDefinition attdef = tm.GetObject(entId, AcDbVp.OpenMode.ForWrite) as AcDbVp.AttributeDefinition;
                                                 if (attdef != null && attdef.Constant == true)
                                                 {
-                                                    AcDbVp.DBObject dbobj = attdef as AcDbVp.DBObject;
-                                                    if (dbobj.Annotative == AcDbVp.AnnotativeStates.True
-                                                        && !ObjectContexts.HasContext(dbobj, objectContext))
-                                                        ObjectContexts.AddContext(dbobj, objectContext);
+                                                    if (attdef.Annotative == AcDbVp.AnnotativeStates.True
+                                                        && !ObjectContexts.HasContext(attdef, objectContext))
+                                                        ObjectContexts.AddContext(attdef, objectContext);
                                                 }
                                             }
                                         }
@@ -607,14 +606,13 @@ namespace Autodesk.AutoCAD.ScaleList
                                                 AcDbVp.AttributeDefinition attdef = tm.GetObject(entId, AcDbVp.OpenMode.ForWrite) as AcDbVp.AttributeDefinition;
                                                 if (attdef != null && attdef.Constant == true)
                                                 {
-                                                    AcDbVp.DBObject dbobj = attdef as AcDbVp.DBObject;
-                                                    if (dbobj.Annotative == AcDbVp.AnnotativeStates.True)
+                                                    if (attdef.Annotative == AcDbVp.AnnotativeStates.True)
                                                     {
-                                                        List<ObjectContext> contexts = ObjectContexts.GetContexts(dbobj, "ACDB_ANNOTATIONSCALES");
+                                                        List<ObjectContext> contexts = ObjectContexts.GetContexts(attdef, "ACDB_ANNOTATIONSCALES");
                                                         if (contexts.Count > 1)
                                                         {
-                                                            if (ObjectContexts.HasContext(dbobj, objectContext))
-                                                                ObjectContexts.RemoveContext(dbobj, objectContext);
+                                                            if (ObjectContexts.HasContext(attdef, objectContext))
+                                                                ObjectContexts.RemoveContext(attdef, objectContext);
                                                         }
                                                     }
                                                 }
