@@ -195,7 +195,6 @@ namespace Autodesk.AutoCAD.ScaleList
 
                                 foreach (ObjectId subId in attCollection)
                                 {
-                                    DebugUtil.Assert(true);
                                     if (!subId.IsNull)
                                     {
                                         index1++;
@@ -265,8 +264,6 @@ namespace Autodesk.AutoCAD.ScaleList
                             // Iterate the attribute references
                             foreach (ObjectId attId in attCol)
                             {
-                                DebugUtil.Assert(true);
-
                                 if (!attId.IsNull)
                                 {
                                     AcDbVp.Entity ent = (AcDbVp.Entity)tm.GetObject(attId, AcDbVp.OpenMode.ForRead);
@@ -386,7 +383,6 @@ namespace Autodesk.AutoCAD.ScaleList
 
                                     foreach (ObjectId subId in attCollection)
                                     {
-                                        DebugUtil.Assert(true);
                                         if (!subId.IsNull)
                                         {
                                             index1++;
@@ -428,8 +424,6 @@ namespace Autodesk.AutoCAD.ScaleList
                                     // Iterate the attribute references
                                     foreach (ObjectId attId in attCol)
                                     {
-                                        DebugUtil.Assert(true);
-
                                         if (!attId.IsNull)
                                         {
                                             AcDbVp.Entity ent = (AcDbVp.Entity)tm.GetObject(attId, AcDbVp.OpenMode.ForWrite);
@@ -527,7 +521,6 @@ namespace Autodesk.AutoCAD.ScaleList
 
                                     foreach (ObjectId subId in attCollection)
                                     {
-                                        DebugUtil.Assert(true);
                                         if (!subId.IsNull)
                                         {
                                             index1++;
@@ -576,8 +569,6 @@ namespace Autodesk.AutoCAD.ScaleList
                                     // Iterate the attribute references
                                     foreach (ObjectId attId in attCol)
                                     {
-                                        DebugUtil.Assert(true);
-
                                         if (!attId.IsNull)
                                         {
                                             AcDbVp.Entity ent = (AcDbVp.Entity)tm.GetObject(attId, AcDbVp.OpenMode.ForWrite);

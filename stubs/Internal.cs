@@ -115,14 +115,6 @@ namespace Autodesk.AutoCAD.Internal
             return string.Format(CultureInfo.InvariantCulture, format, args);
         }
     }
-
-    public static class DebugUtil
-    {
-        public static void Assert(bool condition)
-        {
-            System.Diagnostics.Debug.Assert(condition);
-        }
-    }
 }
 
 namespace Autodesk.AutoCAD.Internal.Forms
