@@ -16,7 +16,7 @@ namespace Autodesk.AutoCAD.ScaleList
 {
 	#region Class ObjectScaleListForm
 	/// <summary>
-	/// ScaleListForm Dialog
+	/// Annotation Object Scale dialog
 	/// </summary>
 	public class ObjectScaleListForm : Form
 	{
